@@ -140,6 +140,7 @@ public class GamePlayController : MonoBehaviour
             AllAds.Instance.hideBanner();
         }
 
+        getCountForAnimal();
     }
 
     // Update is called once per frame
@@ -210,12 +211,13 @@ public class GamePlayController : MonoBehaviour
         // A destination at its own position keeps the agent standing still.
         agent.SetDestination(gameObject.transform.position);
 
+        StartCoroutine(spawn());
     }
 
    
     /// <summary>
-    /// Samples a random navmesh point within walkRadius. If sampling fails, a new coroutine
-    /// retries, and the zero wait defers each retry to a later frame.
+    /// Samples a random navmesh point within walkRadius and hands it to spawningIt. If sampling
+    /// fails, a new coroutine retries, and the zero wait defers each retry to a later frame.
     /// </summary>
     IEnumerator spawn()
     {
@@ -230,7 +232,7 @@ public class GamePlayController : MonoBehaviour
         {
             NavMesh.CalculatePath(transform.position, hit.position, NavMesh.AllAreas, path);
             if (path != null)
-                yield break;
+                spawningIt(hit.position);
         }
         else
         {
@@ -311,10 +313,14 @@ public class GamePlayController : MonoBehaviour
 
     }
 
+    GameObject[] hiddenEnemies = new GameObject[0];
+    GameObject hiddenPlayer;
+
     public void StopEnemies()
     {
         // The Player-tagged object is disabled only when at least one enemy body exists.
         var allObjects = GameObject.FindGameObjectsWithTag("EnemyBody");
+        hiddenEnemies = allObjects;
 
         foreach(GameObject go in allObjects)
         {
@@ -324,15 +330,23 @@ public class GamePlayController : MonoBehaviour
                 go.SetActive(false);
                 if (GameObject.FindWithTag("Player") != null)
                 {
+                    hiddenPlayer = GameObject.FindWithTag("Player");
                     GameObject.FindWithTag("Player").SetActive(false);
                 }
             }
         }
     }
 
+    /// <summary>
+    /// Brings back what StopEnemies hid: inactive objects cannot be found by tag again.
+    /// </summary>
     public void ActivateEnemies()
     {
-        var allObjects = GameObject.FindGameObjectsWithTag("EnemyBody");
+        var allObjects = hiddenEnemies;
+        if (hiddenPlayer != null)
+        {
+            hiddenPlayer.SetActive(true);
+        }
 
         foreach (GameObject go in allObjects)
         {

@@ -107,6 +107,7 @@ public class GameUp : MonoBehaviour
             // One XP point every 0.5 s, so a reward of 20 takes about 10 s.
             if (timer >= 0.5f)
             {
+                timer = 0f;
                 xpBoost++;
                 xpBar.fillAmount = (xpBoost * 1f) / GameC.nextTargetXp;
                 XPReward.text = "LvL " + GameC.currentLvl;
