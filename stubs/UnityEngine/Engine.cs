@@ -163,12 +163,9 @@ namespace UnityEngine {
 
 		/// <summary>Sends a message, if the behaviour has it; an exception is printed, as Unity's console would.</summary>
 		internal static bool Call(MonoBehaviour behaviour, string name, object parameter = null) {
-			MethodInfo method = Method(behaviour.GetType(), name, 0);
-			object[] arguments = null;
-			if (parameter != null && Method(behaviour.GetType(), name, 1) != null) {
-				method = Method(behaviour.GetType(), name, 1);
-				arguments = new[] { parameter };
-			}
+			MethodInfo method = parameter == null ? null : Method(behaviour.GetType(), name, 1);
+			object[] arguments = method == null ? null : new[] { parameter };
+			method = method ?? Method(behaviour.GetType(), name, 0);
 			if (method == null) {
 				return false;
 			}
