@@ -464,18 +464,23 @@ public class GameController : MonoBehaviour {
 	/// </summary>
 	public void UpdateCash(int inc) {
 		isCounter = true;
-		cashCurrent = PlayerPrefs.GetInt("total_cash", 500);
-		cashTarget = PlayerPrefs.GetInt("total_cash", 500) + inc;
+		// A count-up that is still running goes on, and its amount is stored with this one.
+		if (!isCashUpdated) {
+			cashCurrent = PlayerPrefs.GetInt("total_cash", 500);
+		}
+		cashTarget = PlayerPrefs.GetInt("total_cash", 500) + cashValue + inc;
 		isCashUpdated = true;
-		cashValue = inc;
+		cashValue += inc;
 		CashEffect.Play();
 	}
 
 	public void UpdateGold(int inc) {
 		isCounter = true;
-		goldCurrent = PlayerPrefs.GetInt("total_gold");
-		goldTarget = PlayerPrefs.GetInt("total_gold") + inc;
-		goldValue = inc;
+		if (!isGoldUpdated) {
+			goldCurrent = PlayerPrefs.GetInt("total_gold");
+		}
+		goldTarget = PlayerPrefs.GetInt("total_gold") + goldValue + inc;
+		goldValue += inc;
 		isGoldUpdated = true;
 		GoldEffect.Play();
 	}

@@ -395,7 +395,8 @@ public class GamePlayController : MonoBehaviour
         ContinueObj.SetActive(false);
 
         showLoadingBar("gameover");
-        AllAds.Instance.ShowUnityAds();
+        if (AllAds.Instance != null)
+            AllAds.Instance.ShowUnityAds();
 
     }
 
@@ -451,7 +452,8 @@ public class GamePlayController : MonoBehaviour
         yield return new WaitForSeconds(1f);
         blacky.CrossFadeAlpha(1f, 2f, true);
         yield return new WaitForSeconds(2f);
-        AllAds.Instance.ShowUnityAds();
+        if (AllAds.Instance != null)
+            AllAds.Instance.ShowUnityAds();
         showLoadingBar("gameup");
 
 
@@ -477,6 +479,8 @@ public class GamePlayController : MonoBehaviour
                 loading.GetComponent<Loading>().levelName("Main");
                 // Quitting to the main menu resets GameStatus, so neither result branch is chosen.
                 PlayerPrefs.SetString("GameStatus", "NONE");
+                // The pause set timeScale to 0, and nothing in "Main" restores it.
+                Time.timeScale = 1;
             }
 
 
@@ -535,8 +539,8 @@ public class GamePlayController : MonoBehaviour
             if (PlayerPrefs.GetString("Sounds").Equals("True"))
             {
                 GetComponent<AudioSource>().PlayOneShot(click);
-                Time.timeScale = 0;
             }
+            Time.timeScale = 0;
 
 
 

@@ -118,6 +118,8 @@ public class GameUp : MonoBehaviour
                     xpBar.fillAmount = 1f;
 
                     isBoost = false;
+                    // The animation stops here even when the reward is larger, so Collect shows now.
+                    CollectButtton.SetActive(true);
                     LvLParticles.Play(true);
                     XPReward.text = "LvL " + GameC.currentLvl;
                 }

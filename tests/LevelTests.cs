@@ -85,6 +85,11 @@ public class LevelTests : Play {
 		Assert.Equal("Main", Application.loadedLevelName);
 		Assert.True(Shown("LevelSelection"));
 		Assert.NotNull(Find<GameUp>("GameUp Menu"));
+		// A level run without the ad manager still leaves.
+		Object.Destroy(AllAds.Instance.gameObject);
+		StartLevel();
+		Run("call GamePlayController OnGameComplete", "wait 3.1");
+		Assert.Equal("Main", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -120,19 +125,23 @@ public class LevelTests : Play {
 		Assert.Equal("Main", Application.loadedLevelName);
 	}
 
-	[Fact]
-	public void PauseFreezesTheTimerAndItsButtonsLeaveTheLevel() {
-		Run("pref string Sounds True");
+	[Theory]
+	[InlineData("True")]
+	[InlineData("False")]
+	public void PauseFreezesTheTimerAndItsButtonsLeaveTheLevel(string sounds) {
+		Run("pref string Sounds " + sounds);
 		StartLevel();
 		Run("call GamePlayController Hud pause", "wait 2");
 		Assert.Equal(1, Count("PauseMenu"));
+		Assert.Equal(0f, Time.timeScale);
 		Assert.Equal("2:05", Text("GameTimerTxt"));
 		GamePlayController first = Find<GamePlayController>("GamePlayController");
 		Run("call GamePlayController pauseButtonsAction replay", "wait 0.1");
 		Assert.NotSame(first, Find<GamePlayController>("GamePlayController"));
 		Assert.True(PlayerPrefs.GetFloat("Timer") > 0f);
-		Run("call GamePlayController pauseButtonsAction main", "wait 0.1");
+		Run("call GamePlayController Hud pause", "call GamePlayController pauseButtonsAction main", "wait 0.1");
 		Assert.Equal("Main", Application.loadedLevelName);
 		Assert.Equal("NONE", PlayerPrefs.GetString("GameStatus"));
+		Assert.Equal(1f, Time.timeScale);
 	}
 }

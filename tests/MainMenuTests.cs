@@ -81,6 +81,10 @@ public class MainMenuTests : Play {
 		Assert.Equal(Color.white, Find<Text>("cashTxt").color);
 		Assert.Equal(25, PlayerPrefs.GetInt("total_gold"));
 		Assert.Equal("25", Text("goldTxt"));
+		Run("call GameController UpdateCash 250", "call GameController UpdateGold 5", "wait 0.2", "call GameController UpdateCash 100",
+			"call GameController UpdateGold 3", "wait 5");
+		Assert.Equal(1100, PlayerPrefs.GetInt("total_cash"));
+		Assert.Equal(33, PlayerPrefs.GetInt("total_gold"));
 	}
 
 	[Fact]
@@ -95,6 +99,8 @@ public class MainMenuTests : Play {
 		Assert.Equal("Level 1 Up", Text("callback"));
 		Assert.Equal(3, PlayerPrefs.GetInt("curr_lvl"));
 		Assert.Equal("40", Text("scoreTxt"));
+		Run("pref int curr_lvl 6", "scene Main", "call GameController UpdateXP 10");
+		Assert.Equal("40/1100", Text("xpText"));
 	}
 
 	[Fact]

@@ -16,6 +16,10 @@ public class ResultTests : Play {
 		Assert.Null(GameObject.Find("CollectButtton"));
 		Run("wait 0.5");
 		Assert.NotNull(GameObject.Find("CollectButtton"));
+		// A reward above the new level's need: the bar stops full at that need.
+		Run("pref int curr_lvl 4", "pref int XpReward 1650", "scene Main", "wait 760");
+		Assert.Equal("1450/1450", Text("XPNeededTxt"));
+		Assert.NotNull(GameObject.Find("CollectButtton"));
 	}
 
 	[Fact]
