@@ -35,7 +35,7 @@ public class AllAds : MonoBehaviour {
 		{
 			if (_instance == null)
 			{
-				_instance = _instance = FindObjectOfType(typeof(AllAds)) as AllAds;
+				_instance = FindObjectOfType(typeof(AllAds)) as AllAds;
 			}
 			return _instance;
 		}
