@@ -225,10 +225,7 @@ public class AllAds : MonoBehaviour {
 
 					StoreManager store = FindObjectOfType<StoreManager>();
 
-					GameObject pop = gameController.popup; 
-
-
-					GameObject sce = Instantiate(pop) as GameObject;
+					GameObject sce = Instantiate(gameController.popup);
 
 					// Only "Cash" and "Gold" grant anything. Any other type still creates a
 					// "VideoCompleted" popup, without setting its text.
@@ -246,10 +243,7 @@ public class AllAds : MonoBehaviour {
 				{
 					GameController gameController = FindObjectOfType<GameController>();
 					
-					GameObject pop = gameController.popup; 
-					
-					
-					GameObject sce = Instantiate(pop) as GameObject;
+					GameObject sce = Instantiate(gameController.popup);
 					sce.GetComponent<PopUp> ().setPopUp ("Video Skipped", "You have skipped the video.", "CONTINUE","ok");
 					sce.name="VideoSkipped";
 					sce.gameObject.transform.SetParent (gameController.gameObject.transform, false);
@@ -258,9 +252,7 @@ public class AllAds : MonoBehaviour {
 
 					GameController gameController = FindObjectOfType<GameController>();
 					
-					GameObject pop = gameController.popup; 
-					
-					GameObject sce = Instantiate(pop) as GameObject; 
+					GameObject sce = Instantiate(gameController.popup);
 					sce.GetComponent<PopUp> ().setPopUp ("Connection Failure", "Check your internet connection!", "CONTINUE","ok");
 					sce.name="VideoFailure";
 					sce.gameObject.transform.SetParent (gameController.gameObject.transform, false);
@@ -272,10 +264,7 @@ public class AllAds : MonoBehaviour {
 		} else {
 			GameController gameController = FindObjectOfType<GameController>();
 			
-			GameObject pop = gameController.popup; 
-			
-			
-			GameObject sce = Instantiate(pop) as GameObject; 
+			GameObject sce = Instantiate(gameController.popup);
 			sce.GetComponent<PopUp> ().setPopUp ("Video Unavailable", "Sorry ! Video is not available yet! try again in a moment!", "CONTINUE","ok");
 			sce.name="VideoFailure";
 			sce.gameObject.transform.SetParent (gameController.gameObject.transform, false);
@@ -325,9 +314,7 @@ public class AllAds : MonoBehaviour {
 					
 					GameController gameController = FindObjectOfType<GameController>();
 					
-					GameObject pop = gameController.popup; 
-					
-					GameObject sce = Instantiate(pop) as GameObject; 
+					GameObject sce = Instantiate(gameController.popup);
 					sce.GetComponent<PopUp> ().setPopUp ("Connection Failure", "Check your internet connection!", "CONTINUE","ok");
 					sce.name="VideoFailure";
 					sce.gameObject.transform.SetParent (gameController.gameObject.transform, false);
@@ -338,10 +325,7 @@ public class AllAds : MonoBehaviour {
 					
 					GameController gameController = FindObjectOfType<GameController>();
 					
-					GameObject pop = gameController.popup; 
-					
-					
-					GameObject sce = Instantiate(pop) as GameObject;
+					GameObject sce = Instantiate(gameController.popup);
 					sce.GetComponent<PopUp> ().setPopUp ("Video Reward", "You have been rewarded with 100 Cash.", "CONTINUE","addreward");
 					
 					sce.name="VideoCompleted";
@@ -354,9 +338,7 @@ public class AllAds : MonoBehaviour {
 					
 					GameController gameController = FindObjectOfType<GameController>();
 					
-					GameObject pop = gameController.popup; 
-					
-					GameObject sce = Instantiate(pop) as GameObject; 
+					GameObject sce = Instantiate(gameController.popup);
 					sce.GetComponent<PopUp> ().setPopUp ("Video Skipped", "You have skipped the video.", "CONTINUE","ok");
 					sce.name="VideoSkipped";
 					sce.gameObject.transform.SetParent (gameController.gameObject.transform, false);
@@ -371,10 +353,7 @@ public class AllAds : MonoBehaviour {
 		{
 			GameController gameController = FindObjectOfType<GameController>();
 			
-			GameObject pop = gameController.popup; 
-			
-			
-			GameObject sce = Instantiate(pop) as GameObject;
+			GameObject sce = Instantiate(gameController.popup);
 			sce.GetComponent<PopUp> ().setPopUp ("Video Unavailable", "Check your internet connection or Try again later.", "OK","ok");
 			sce.name="VideoNotAvailable";
 			sce.gameObject.transform.SetParent (gameController.gameObject.transform, false);
@@ -399,9 +378,7 @@ public class AllAds : MonoBehaviour {
 
 					GameController gameController = FindObjectOfType<GameController>();
 
-					GameObject pop = gameController.popup; 
-
-					GameObject sce = Instantiate(pop) as GameObject; 
+					GameObject sce = Instantiate(gameController.popup);
 					sce.GetComponent<PopUp> ().setPopUp ("Connection Failure", "Check your internet connection!", "CONTINUE","ok");
 					sce.name="VideoFailure";
 					sce.gameObject.transform.SetParent (gameController.gameObject.transform, false);
@@ -412,10 +389,7 @@ public class AllAds : MonoBehaviour {
 					
 					GameController gameController = FindObjectOfType<GameController>();
 					
-					GameObject pop = gameController.popup; 
-					
-					
-					GameObject sce = Instantiate(pop) as GameObject;
+					GameObject sce = Instantiate(gameController.popup);
 					sce.GetComponent<PopUp> ().setPopUp ("Video Reward", "You have been rewarded with One more Chance.", "CONTINUE","continuegame");
 					
 					sce.name="VideoCompleted";
@@ -428,9 +402,7 @@ public class AllAds : MonoBehaviour {
 					
 					GameController gameController = FindObjectOfType<GameController>();
 					
-					GameObject pop = gameController.popup; 
-					
-					GameObject sce = Instantiate(pop) as GameObject; 
+					GameObject sce = Instantiate(gameController.popup);
 					sce.GetComponent<PopUp> ().setPopUp ("Video Skipped", "You have skipped the video.", "CONTINUE","ok");
 					sce.name="VideoSkipped";
 					sce.gameObject.transform.SetParent (gameController.gameObject.transform, false);
@@ -445,10 +417,7 @@ public class AllAds : MonoBehaviour {
 		{
 			GameController gameController = FindObjectOfType<GameController>();
 			
-			GameObject pop = gameController.popup; 
-			
-			
-			GameObject sce = Instantiate(pop) as GameObject;
+			GameObject sce = Instantiate(gameController.popup);
 			sce.GetComponent<PopUp> ().setPopUp ("Video Unavailable", "Check your internet connection or Try again later.", "OK","ok");
 			sce.name="VideoNotAvailable";
 			sce.gameObject.transform.SetParent (gameController.gameObject.transform, false);
@@ -467,10 +436,7 @@ public class AllAds : MonoBehaviour {
 
 				GameController gameController = FindObjectOfType<GameController>();
 
-				GameObject pop = gameController.popup; 
-
-
-				GameObject sce = Instantiate(pop) as GameObject;
+				GameObject sce = Instantiate(gameController.popup);
 				sce.GetComponent<PopUp> ().setPopUp ("Video Reward", "You have been rewarded with 100 Cash.", "CONTINUE","addreward");
 
 				sce.name="VideoCompleted";
@@ -482,10 +448,7 @@ public class AllAds : MonoBehaviour {
 				
 				GameController gameController = FindObjectOfType<GameController>();
 				
-				GameObject pop = gameController.popup; 
-				
-				
-				GameObject sce = Instantiate(pop) as GameObject;
+				GameObject sce = Instantiate(gameController.popup);
 				sce.GetComponent<PopUp> ().setPopUp ("Video Skipped", "You have skipped the video.", "CONTINUE","ok");
 				sce.name="VideoSkipped";
 				sce.gameObject.transform.SetParent (gameController.gameObject.transform, false);
@@ -494,9 +457,7 @@ public class AllAds : MonoBehaviour {
 				
 				GameController gameController = FindObjectOfType<GameController>();
 				
-				GameObject pop = gameController.popup; 
-				
-				GameObject sce = Instantiate(pop) as GameObject; 
+				GameObject sce = Instantiate(gameController.popup);
 				sce.GetComponent<PopUp> ().setPopUp ("Connection Failure", "Check your internet connection!", "CONTINUE","ok");
 				sce.name="VideoFailure";
 				sce.gameObject.transform.SetParent (gameController.gameObject.transform, false);
