@@ -225,37 +225,37 @@ public class AllAds : MonoBehaviour {
 
 					StoreManager store = FindObjectOfType<StoreManager>();
 
-					GameObject sce = Instantiate(gameController.popup);
+					GameObject popup = Instantiate(gameController.popup);
 
 					// Only "Cash" and "Gold" grant anything. Any other type still creates a
 					// "VideoCompleted" popup, without setting its text.
 					if(typeOfReward.Equals("Cash")){
-						sce.GetComponent<PopUp> ().setPopUp ("Video Reward", "You have been rewarded with " + value + " Cash.", "CONTINUE","ok");
+						popup.GetComponent<PopUp> ().setPopUp ("Video Reward", "You have been rewarded with " + value + " Cash.", "CONTINUE","ok");
 						gameController.UpdateCash (value);
 					}else if(typeOfReward.Equals("Gold")){
-						sce.GetComponent<PopUp> ().setPopUp ("Video Reward", "You have been rewarded with "+value+" Gold.", "CONTINUE","ok");
+						popup.GetComponent<PopUp> ().setPopUp ("Video Reward", "You have been rewarded with "+value+" Gold.", "CONTINUE","ok");
 						store.addCoins(value);
 					}
-					sce.name = "VideoCompleted";
-					sce.gameObject.transform.SetParent (gameController.gameObject.transform, false);
+					popup.name = "VideoCompleted";
+					popup.gameObject.transform.SetParent (gameController.gameObject.transform, false);
 				}
 				if(result.ToString()=="Skipped")
 				{
 					GameController gameController = FindObjectOfType<GameController>();
 					
-					GameObject sce = Instantiate(gameController.popup);
-					sce.GetComponent<PopUp> ().setPopUp ("Video Skipped", "You have skipped the video.", "CONTINUE","ok");
-					sce.name="VideoSkipped";
-					sce.gameObject.transform.SetParent (gameController.gameObject.transform, false);
+					GameObject popup = Instantiate(gameController.popup);
+					popup.GetComponent<PopUp> ().setPopUp ("Video Skipped", "You have skipped the video.", "CONTINUE","ok");
+					popup.name="VideoSkipped";
+					popup.gameObject.transform.SetParent (gameController.gameObject.transform, false);
 				}
 				if(result.ToString()=="Failed"){
 
 					GameController gameController = FindObjectOfType<GameController>();
 					
-					GameObject sce = Instantiate(gameController.popup);
-					sce.GetComponent<PopUp> ().setPopUp ("Connection Failure", "Check your internet connection!", "CONTINUE","ok");
-					sce.name="VideoFailure";
-					sce.gameObject.transform.SetParent (gameController.gameObject.transform, false);
+					GameObject popup = Instantiate(gameController.popup);
+					popup.GetComponent<PopUp> ().setPopUp ("Connection Failure", "Check your internet connection!", "CONTINUE","ok");
+					popup.name="VideoFailure";
+					popup.gameObject.transform.SetParent (gameController.gameObject.transform, false);
 
 				}
 			}
@@ -264,10 +264,10 @@ public class AllAds : MonoBehaviour {
 		} else {
 			GameController gameController = FindObjectOfType<GameController>();
 			
-			GameObject sce = Instantiate(gameController.popup);
-			sce.GetComponent<PopUp> ().setPopUp ("Video Unavailable", "Sorry ! Video is not available yet! try again in a moment!", "CONTINUE","ok");
-			sce.name="VideoFailure";
-			sce.gameObject.transform.SetParent (gameController.gameObject.transform, false);
+			GameObject popup = Instantiate(gameController.popup);
+			popup.GetComponent<PopUp> ().setPopUp ("Video Unavailable", "Sorry ! Video is not available yet! try again in a moment!", "CONTINUE","ok");
+			popup.name="VideoFailure";
+			popup.gameObject.transform.SetParent (gameController.gameObject.transform, false);
 		}
 	}
 
@@ -314,10 +314,10 @@ public class AllAds : MonoBehaviour {
 					
 					GameController gameController = FindObjectOfType<GameController>();
 					
-					GameObject sce = Instantiate(gameController.popup);
-					sce.GetComponent<PopUp> ().setPopUp ("Connection Failure", "Check your internet connection!", "CONTINUE","ok");
-					sce.name="VideoFailure";
-					sce.gameObject.transform.SetParent (gameController.gameObject.transform, false);
+					GameObject popup = Instantiate(gameController.popup);
+					popup.GetComponent<PopUp> ().setPopUp ("Connection Failure", "Check your internet connection!", "CONTINUE","ok");
+					popup.name="VideoFailure";
+					popup.gameObject.transform.SetParent (gameController.gameObject.transform, false);
 					
 				}
 				
@@ -325,11 +325,11 @@ public class AllAds : MonoBehaviour {
 					
 					GameController gameController = FindObjectOfType<GameController>();
 					
-					GameObject sce = Instantiate(gameController.popup);
-					sce.GetComponent<PopUp> ().setPopUp ("Video Reward", "You have been rewarded with 100 Cash.", "CONTINUE","addreward");
+					GameObject popup = Instantiate(gameController.popup);
+					popup.GetComponent<PopUp> ().setPopUp ("Video Reward", "You have been rewarded with 100 Cash.", "CONTINUE","addreward");
 					
-					sce.name="VideoCompleted";
-					sce.gameObject.transform.SetParent (gameController.gameObject.transform, false);
+					popup.name="VideoCompleted";
+					popup.gameObject.transform.SetParent (gameController.gameObject.transform, false);
 					
 				}
 				
@@ -338,10 +338,10 @@ public class AllAds : MonoBehaviour {
 					
 					GameController gameController = FindObjectOfType<GameController>();
 					
-					GameObject sce = Instantiate(gameController.popup);
-					sce.GetComponent<PopUp> ().setPopUp ("Video Skipped", "You have skipped the video.", "CONTINUE","ok");
-					sce.name="VideoSkipped";
-					sce.gameObject.transform.SetParent (gameController.gameObject.transform, false);
+					GameObject popup = Instantiate(gameController.popup);
+					popup.GetComponent<PopUp> ().setPopUp ("Video Skipped", "You have skipped the video.", "CONTINUE","ok");
+					popup.name="VideoSkipped";
+					popup.gameObject.transform.SetParent (gameController.gameObject.transform, false);
 				}
 			};
 			
@@ -353,10 +353,10 @@ public class AllAds : MonoBehaviour {
 		{
 			GameController gameController = FindObjectOfType<GameController>();
 			
-			GameObject sce = Instantiate(gameController.popup);
-			sce.GetComponent<PopUp> ().setPopUp ("Video Unavailable", "Check your internet connection or Try again later.", "OK","ok");
-			sce.name="VideoNotAvailable";
-			sce.gameObject.transform.SetParent (gameController.gameObject.transform, false);
+			GameObject popup = Instantiate(gameController.popup);
+			popup.GetComponent<PopUp> ().setPopUp ("Video Unavailable", "Check your internet connection or Try again later.", "OK","ok");
+			popup.name="VideoNotAvailable";
+			popup.gameObject.transform.SetParent (gameController.gameObject.transform, false);
 		}
 		// Runs on both branches, so the next incentivized ad is requested even after a failure.
 		Heyzap.HZIncentivizedAd.fetch ();
@@ -378,10 +378,10 @@ public class AllAds : MonoBehaviour {
 
 					GameController gameController = FindObjectOfType<GameController>();
 
-					GameObject sce = Instantiate(gameController.popup);
-					sce.GetComponent<PopUp> ().setPopUp ("Connection Failure", "Check your internet connection!", "CONTINUE","ok");
-					sce.name="VideoFailure";
-					sce.gameObject.transform.SetParent (gameController.gameObject.transform, false);
+					GameObject popup = Instantiate(gameController.popup);
+					popup.GetComponent<PopUp> ().setPopUp ("Connection Failure", "Check your internet connection!", "CONTINUE","ok");
+					popup.name="VideoFailure";
+					popup.gameObject.transform.SetParent (gameController.gameObject.transform, false);
 
 				}
 
@@ -389,11 +389,11 @@ public class AllAds : MonoBehaviour {
 					
 					GameController gameController = FindObjectOfType<GameController>();
 					
-					GameObject sce = Instantiate(gameController.popup);
-					sce.GetComponent<PopUp> ().setPopUp ("Video Reward", "You have been rewarded with One more Chance.", "CONTINUE","continuegame");
+					GameObject popup = Instantiate(gameController.popup);
+					popup.GetComponent<PopUp> ().setPopUp ("Video Reward", "You have been rewarded with One more Chance.", "CONTINUE","continuegame");
 					
-					sce.name="VideoCompleted";
-					sce.gameObject.transform.SetParent (gameController.gameObject.transform, false);
+					popup.name="VideoCompleted";
+					popup.gameObject.transform.SetParent (gameController.gameObject.transform, false);
 
 				}
 				
@@ -402,10 +402,10 @@ public class AllAds : MonoBehaviour {
 					
 					GameController gameController = FindObjectOfType<GameController>();
 					
-					GameObject sce = Instantiate(gameController.popup);
-					sce.GetComponent<PopUp> ().setPopUp ("Video Skipped", "You have skipped the video.", "CONTINUE","ok");
-					sce.name="VideoSkipped";
-					sce.gameObject.transform.SetParent (gameController.gameObject.transform, false);
+					GameObject popup = Instantiate(gameController.popup);
+					popup.GetComponent<PopUp> ().setPopUp ("Video Skipped", "You have skipped the video.", "CONTINUE","ok");
+					popup.name="VideoSkipped";
+					popup.gameObject.transform.SetParent (gameController.gameObject.transform, false);
 				}
 			};
 			
@@ -417,10 +417,10 @@ public class AllAds : MonoBehaviour {
 		{
 			GameController gameController = FindObjectOfType<GameController>();
 			
-			GameObject sce = Instantiate(gameController.popup);
-			sce.GetComponent<PopUp> ().setPopUp ("Video Unavailable", "Check your internet connection or Try again later.", "OK","ok");
-			sce.name="VideoNotAvailable";
-			sce.gameObject.transform.SetParent (gameController.gameObject.transform, false);
+			GameObject popup = Instantiate(gameController.popup);
+			popup.GetComponent<PopUp> ().setPopUp ("Video Unavailable", "Check your internet connection or Try again later.", "OK","ok");
+			popup.name="VideoNotAvailable";
+			popup.gameObject.transform.SetParent (gameController.gameObject.transform, false);
 		}
 		Heyzap.HZIncentivizedAd.fetch ();
 	}
@@ -436,11 +436,11 @@ public class AllAds : MonoBehaviour {
 
 				GameController gameController = FindObjectOfType<GameController>();
 
-				GameObject sce = Instantiate(gameController.popup);
-				sce.GetComponent<PopUp> ().setPopUp ("Video Reward", "You have been rewarded with 100 Cash.", "CONTINUE","addreward");
+				GameObject popup = Instantiate(gameController.popup);
+				popup.GetComponent<PopUp> ().setPopUp ("Video Reward", "You have been rewarded with 100 Cash.", "CONTINUE","addreward");
 
-				sce.name="VideoCompleted";
-				sce.gameObject.transform.SetParent (gameController.gameObject.transform, false);
+				popup.name="VideoCompleted";
+				popup.gameObject.transform.SetParent (gameController.gameObject.transform, false);
 				
 			}
 			if(result.ToString()=="Skipped")
@@ -448,19 +448,19 @@ public class AllAds : MonoBehaviour {
 				
 				GameController gameController = FindObjectOfType<GameController>();
 				
-				GameObject sce = Instantiate(gameController.popup);
-				sce.GetComponent<PopUp> ().setPopUp ("Video Skipped", "You have skipped the video.", "CONTINUE","ok");
-				sce.name="VideoSkipped";
-				sce.gameObject.transform.SetParent (gameController.gameObject.transform, false);
+				GameObject popup = Instantiate(gameController.popup);
+				popup.GetComponent<PopUp> ().setPopUp ("Video Skipped", "You have skipped the video.", "CONTINUE","ok");
+				popup.name="VideoSkipped";
+				popup.gameObject.transform.SetParent (gameController.gameObject.transform, false);
 			}
 			if(result.ToString()=="Failed"){
 				
 				GameController gameController = FindObjectOfType<GameController>();
 				
-				GameObject sce = Instantiate(gameController.popup);
-				sce.GetComponent<PopUp> ().setPopUp ("Connection Failure", "Check your internet connection!", "CONTINUE","ok");
-				sce.name="VideoFailure";
-				sce.gameObject.transform.SetParent (gameController.gameObject.transform, false);
+				GameObject popup = Instantiate(gameController.popup);
+				popup.GetComponent<PopUp> ().setPopUp ("Connection Failure", "Check your internet connection!", "CONTINUE","ok");
+				popup.name="VideoFailure";
+				popup.gameObject.transform.SetParent (gameController.gameObject.transform, false);
 				
 			}
 		}
