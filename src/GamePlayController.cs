@@ -92,7 +92,7 @@ public class GamePlayController : MonoBehaviour
         if (!PlayerPrefs.HasKey("Hint"))
         {
             PlayerPrefs.SetString("Hint", "NotDone");
-            GameObject hint = (GameObject)Instantiate(PopObj);
+            GameObject hint = Instantiate(PopObj);
             hint.name = "Hint";
             hint.GetComponent<PopUp>().setPopUp("Sensitivity Option", "*You can change the Aiming Sensitivity in Pause Menu", "OK", "sens");
             hint.gameObject.transform.SetParent(CanvasObj.gameObject.transform, false);
@@ -465,7 +465,7 @@ public class GamePlayController : MonoBehaviour
         if (gameStatus.Equals("paused"))
         {
 
-            GameObject loading = (GameObject)Instantiate(LoadingObj);
+            GameObject loading = Instantiate(LoadingObj);
             loading.name = "Loading...";
             if (action.Equals("replay"))
             {
@@ -492,7 +492,7 @@ public class GamePlayController : MonoBehaviour
             // Game over and completion both always return to Main.
             action = gameStatus;
 
-            GameObject loading = (GameObject)Instantiate(LoadingObj);
+            GameObject loading = Instantiate(LoadingObj);
             loading.name = "Loading...";
 
             PlayerPrefs.SetFloat("Timer", PlayerPrefs.GetFloat("Timer") + Time.timeSinceLevelLoad);
@@ -546,7 +546,7 @@ public class GamePlayController : MonoBehaviour
 
                 // Set whether or not sound is on, so the level timer freezes in both cases.
                 isPause = true;
-			GameObject pause = (GameObject)Instantiate (pauseMenu);
+			GameObject pause = Instantiate (pauseMenu);
             pause.transform.SetParent(CanvasObj.transform, false);
             pause.name = "PauseMenu";
         }
