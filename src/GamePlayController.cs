@@ -342,13 +342,12 @@ public class GamePlayController : MonoBehaviour
     /// </summary>
     public void ActivateEnemies()
     {
-        var allObjects = hiddenEnemies;
         if (hiddenPlayer != null)
         {
             hiddenPlayer.SetActive(true);
         }
 
-        foreach (GameObject go in allObjects)
+        foreach (GameObject go in hiddenEnemies)
         {
             Debug.Log("Name =" + go.transform.name);
             if (go != null)
